@@ -10,7 +10,7 @@ namespace UnityEngine
 {
     public class Object
     {
-        public string name;
+        public string name { get; set; }
     }
 
     // Blank placeholders: no art or sound is loaded.
