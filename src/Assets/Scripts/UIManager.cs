@@ -219,12 +219,12 @@ public class UIManager : MonoBehaviour {
 		TextAsset textAssetFile = new TextAsset();
 
 
-        int num = 0;
+        int contador = 0;
         switch (personaje)
         {
             case "GATO":
                 otherCharacter.GetComponent<Image>().sprite = gatoBtn.image.sprite;
-                num = contadorGato;
+                contador = contadorGato;
                 //enciendo un contador de dialogos
                 if (contadorGato < 3)
                 {
@@ -235,7 +235,7 @@ public class UIManager : MonoBehaviour {
                 break;
             case "ZORRO":
                 otherCharacter.GetComponent<Image>().sprite = zorroBtn.image.sprite;
-                num = contadorZorro;
+                contador = contadorZorro;
                 if (contadorZorro < 1)
                 {
                     contadorZorro++;
@@ -245,7 +245,7 @@ public class UIManager : MonoBehaviour {
                 break;
             case "CHANCHO":
                 otherCharacter.GetComponent<Image>().sprite = chanchoBtn.image.sprite;
-                num = contadorChancho;
+                contador = contadorChancho;
                 if (contadorChancho < 1)
                 {
                     contadorChancho++;
@@ -255,7 +255,7 @@ public class UIManager : MonoBehaviour {
                 break;
             case "CIERVO":
                 otherCharacter.GetComponent<Image>().sprite = ciervoBtn.image.sprite;
-                num = contadorCiervo;
+                contador = contadorCiervo;
                 if (contadorCiervo < 1)
                 {
                     contadorCiervo++;
@@ -265,7 +265,7 @@ public class UIManager : MonoBehaviour {
                 break;
             case "CONEJO":
                 otherCharacter.GetComponent<Image>().sprite = conejoBtn.image.sprite;
-                num = contadorConejo;
+                contador = contadorConejo;
                 if (contadorConejo < 1)
                 {
                     contadorConejo++;
@@ -286,7 +286,7 @@ public class UIManager : MonoBehaviour {
 		dialogArray = StringToLines(textAssetFile.text);
 		otherCharacter.GetComponent<Image> ().SetNativeSize ();
         //arranca por el primer dialogo
-        switch (num)
+        switch (contador)
         {
             case 0:
                 dialogIndex = 1;
