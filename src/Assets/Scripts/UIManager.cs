@@ -216,7 +216,6 @@ public class UIManager : MonoBehaviour {
 		groupOfPeople.SetActive(false);
 		UIDialog.SetActive(true);
 		otherCharacter.SetActive(true);
-		TextAsset textAssetFile = new TextAsset();
 
 
         int contador = 0;
@@ -282,7 +281,7 @@ public class UIManager : MonoBehaviour {
                 break;
         }
 
-        textAssetFile = Resources.Load("dialog" + personaje + GameController.languaje, typeof(TextAsset)) as TextAsset;
+        TextAsset textAssetFile = Resources.Load("dialog" + personaje + GameController.languaje, typeof(TextAsset)) as TextAsset;
 		dialogArray = StringToLines(textAssetFile.text);
 		otherCharacter.GetComponent<Image> ().SetNativeSize ();
         //arranca por el primer dialogo
