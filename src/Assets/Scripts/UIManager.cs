@@ -274,7 +274,7 @@ public class UIManager : MonoBehaviour {
                 break;
             case "CABRA":
                 Yodelling();
-                otherCharacter.gameObject.SetActive(false);
+                otherCharacter.SetActive(false);
                 bigGoat.gameObject.SetActive(true);
                 break;
             default:
@@ -378,8 +378,8 @@ public class UIManager : MonoBehaviour {
         UIDialog.SetActive(false);
         if (songIndex != 2)
         {
-            fadeOUTchar.GetComponent<Image>().CrossFadeAlpha(0, 6, true);
-            fadeINChar.GetComponent<Image>().CrossFadeAlpha(1, 6, true);
+            fadeOUTchar.CrossFadeAlpha(0, 6, true);
+            fadeINChar.CrossFadeAlpha(1, 6, true);
         }
         fadingBackground.CrossFadeAlpha(0, 6, true);
         LocateEnding(songIndex);
